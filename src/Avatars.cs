@@ -1,0 +1,5 @@
+public enum Avatars
+{
+    REGULAR_BOY,
+    REGULAR_GIRL
+}

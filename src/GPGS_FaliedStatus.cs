@@ -1,0 +1,5 @@
+public enum GPGS_FaliedStatus
+{
+    RETRYING,
+    SUCCESSFUL_EARLIER
+}

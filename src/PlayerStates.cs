@@ -1,0 +1,9 @@
+public enum PlayerStates
+{
+    PLAYER_INIT,
+    PLAYER_RUNNING,
+    PLAYER_JUMPING_ON_AIR,
+    PLAYER_IDLE,
+    PLAYER_HIT,
+    PLAYER_DIED
+}

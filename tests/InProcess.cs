@@ -1,0 +1,6 @@
+using Xunit;
+
+[assembly: CollectionBehavior(MaxParallelThreads = 4)]
+
+[CollectionDefinition("in-process", DisableParallelization = true)]
+public class InProcessCollection { }
