@@ -95,6 +95,7 @@ public class Host
 
     static void Show()
     {
+        Console.WriteLine("screen:");
         foreach (GameObject go in Engine.ActiveObjects())
         {
             foreach (var text in go.GetComponents<Text>()) Console.WriteLine("text " + go.name + ": " + text.text);
