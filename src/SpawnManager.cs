@@ -89,7 +89,7 @@ public class SpawnManager : MonoBehaviour
                 return (int) lastPlatform;
             }
             
-            lastPlatform = Platforms.PLATFORM_RESTING; // after every surface platform there should be a platform
+            lastPlatform = lastPlatform == Platforms.PLATFORM_RESTING ? (Platforms) Random.Range(1, 13) : Platforms.PLATFORM_RESTING; // after every surface platform there should be a resting platform
             
         }
         

@@ -11,7 +11,7 @@ public sealed class Game : IDisposable
 {
     // a server on this machine that answers every request: the proxy for "online"
     static readonly int onlinePort = Serve();
-    static readonly int closedPort = ClosedPort();
+    public static readonly int ClosedPort = FreePort();
 
     public string DataPath { get; } = Directory.CreateTempSubdirectory("ski-data-").FullName;
     public bool Online = true;
@@ -36,7 +36,7 @@ public sealed class Game : IDisposable
         return ((IPEndPoint)listener.LocalEndpoint).Port;
     }
 
-    static int ClosedPort()
+    static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -55,7 +55,7 @@ public sealed class Game : IDisposable
             WorkingDirectory = DataPath,
         };
         start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
-        start.Environment["http_proxy"] = "http://127.0.0.1:" + (Online ? onlinePort : closedPort);
+        start.Environment["http_proxy"] = "http://127.0.0.1:" + (Online ? onlinePort : ClosedPort);
         start.Environment["PLAY_GAMES_PLAYER_ID"] = PlayerId;
         start.Environment["PLAY_GAMES_PLAYER_EMAIL"] = PlayerId == null ? null : PlayerId + "@mail.example";
         using var process = Process.Start(start);

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 4, 6 and 7 where the world itself must be looked at: the example's host and scene, in this process.
+[Collection("in-process")]
+public class WorldTests : IDisposable
+{
+    readonly string folder = Directory.CreateTempSubdirectory("ski-data-").FullName;
+    readonly Host host = new Host();
+
+    public WorldTests()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Game.ClosedPort);
+        GameManager.currentGameState = GameStates.FIRST_TIME_PLAYING; // as in a new process
+        host.Start();
+        foreach (string command in new[] { "click Play", "frames 31", "click CloseTutorial" }) host.Run(command);
+    }
+
+    public void Dispose()
+    {
+        host.Run("quit");
+        Directory.Delete(folder, true);
+    }
+
+    static GameObject[] Named(string name) => Engine.ActiveObjects().Where(go => go.name == name).ToArray();
+    static PlayerController Player => UnityEngine.Object.FindObjectOfType<PlayerController>();
+
+    [Fact]
+    public void RunMovesThePlayerCameraBackgroundAndSlope()
+    {
+        Transform camera = Camera.main.transform;
+        float x = Player.transform.position.x, distance = camera.position.x - x;
+        int score = ScoreManager.instance.totalScore;
+        host.Run("frames 60");
+        Assert.InRange(Player.transform.position.x - x, 9.9f, 10.1f);
+        Assert.Equal(distance, camera.position.x - Player.transform.position.x, 3);
+        Assert.InRange(ScoreManager.instance.totalScore - score, 2, 3);
+        Assert.InRange(Player.skateBoard.transform.rotation.eulerAngles.z, 354f, 356f); // the start's slope: -5°
+
+        host.Run("frames 140");
+        Assert.Single(Named("NearLayer(Clone)"));
+        Assert.True(Engine.ActiveObjects().Count(go => go.name.StartsWith("Platform") && go.name.EndsWith("(Clone)")) >= 2);
+
+        int grounds = Named("Ground").Length;
+        host.Run("enter SpawnedDestroyer Ground");
+        host.Run("frames 1");
+        Assert.Equal(grounds - 1, Named("Ground").Length);
+    }
+
+    [Fact]
+    public void CavePlatformBringsASpeedBoostAWarningAndRewards()
+    {
+        var spawn = UnityEngine.Object.FindObjectOfType<SpawnManager>();
+        for (int i = 0; i < 200 && Named("SpeedBoost(Clone)").Length == 0; i++) spawn.SpawnPlatform();
+        Assert.Single(Named("SpeedBoost(Clone)"));
+        Assert.Single(Named("Warning(Clone)"));
+        Assert.Single(Named("CaveReward(Clone)"));
+        Assert.Single(Named("CaveRewardApple(Clone)"));
+        Assert.Contains(Engine.ActiveObjects(), go => go.name == "Platform11(Clone)" || go.name == "Platform12(Clone)");
+    }
+
+    [Fact]
+    public void MagnetDrawsACoinInAndRocksIceAndDropsFall()
+    {
+        Transform coin = Named("Coin")[0].transform;
+        host.Run("enter Magnet");
+        host.Run("enter MagnetRange Coin");
+        float before = (coin.position - Player.transform.position).magnitude;
+        host.Run("frames 5");
+        Assert.True((coin.position - Player.transform.position).magnitude < before / 2);
+
+        Vector3 ice = Named("IceUnit")[0].transform.position, drop = Named("Drop")[0].transform.position, bird = Named("Bird")[0].transform.position;
+        host.Run("enter IceUnit");
+        host.Run("enter Drop");
+        host.Run("enter Bird");
+        host.Run("touch Rock");
+        host.Run("frames 30");
+        Assert.True(Named("IceUnit")[0].transform.position.y < ice.y - 1);
+        Assert.True(Named("Drop")[0].transform.position.y < drop.y - 1);
+        Assert.True(Named("Bird")[0].transform.position.y > bird.y + 1);
+        Assert.Equal(3, Named("RockPart").Length);
+        Assert.Empty(Named("RockImage"));
+        host.Run("frames 240");
+        Assert.Empty(Named("Rock"));
+    }
+}
