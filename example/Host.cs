@@ -100,6 +100,7 @@ public class Host
         {
             foreach (var text in go.GetComponents<Text>()) Console.WriteLine("text " + go.name + ": " + text.text);
             foreach (var image in go.GetComponents<Image>().Where(i => i.enabled)) Console.WriteLine("image " + go.name + ": fill " + image.fillAmount.ToString("0.00"));
+            foreach (var button in go.GetComponents<Button>()) Console.WriteLine("button " + go.name);
             foreach (var toggle in go.GetComponents<Toggle>()) Console.WriteLine("toggle " + go.name + ": " + (toggle.isOn ? "on" : "off"));
         }
         var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
