@@ -109,7 +109,8 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values()[key] = value.ToString();
         public static void Save()
         {
-            if (values != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
+            var saved = Values();
+            File.WriteAllLines(file, saved.Select(p => p.Key + "\t" + p.Value));
         }
     }
 
