@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -7,25 +5,9 @@ using Xunit;
 // Job 16's paid answers: the store stand-in only answers unpaid, so the test hands ProcessPurchase the
 // store's answer itself, in the example's scene in this process.
 [Collection("in-process")]
-public class PurchaseTests : IDisposable
+public class PurchaseTests : InProcessGame
 {
-    readonly string folder = Directory.CreateTempSubdirectory("ski-data-").FullName;
-    readonly Host host = new Host();
-
-    public PurchaseTests()
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Game.ClosedPort);
-        GameManager.currentGameState = GameStates.FIRST_TIME_PLAYING; // as in a new process
-        host.Start();
-        host.Run("frames 2");
-    }
-
-    public void Dispose()
-    {
-        host.Run("quit");
-        Directory.Delete(folder, true);
-    }
+    public PurchaseTests() : base("frames 2") { }
 
     static PurchaseEventArgs Paid(string id) => new PurchaseEventArgs(new Product(new ProductDefinition(id, ProductType.Consumable), null));
 

@@ -1,30 +1,12 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Jobs 4, 6 and 7 where the world itself must be looked at: the example's host and scene, in this process.
 [Collection("in-process")]
-public class WorldTests : IDisposable
+public class WorldTests : InProcessGame
 {
-    readonly string folder = Directory.CreateTempSubdirectory("ski-data-").FullName;
-    readonly Host host = new Host();
-
-    public WorldTests()
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Game.ClosedPort);
-        GameManager.currentGameState = GameStates.FIRST_TIME_PLAYING; // as in a new process
-        host.Start();
-        foreach (string command in new[] { "click Play", "frames 31", "click CloseTutorial" }) host.Run(command);
-    }
-
-    public void Dispose()
-    {
-        host.Run("quit");
-        Directory.Delete(folder, true);
-    }
+    public WorldTests() : base("click Play", "frames 31", "click CloseTutorial") { }
 
     static GameObject[] Named(string name) => Engine.ActiveObjects().Where(go => go.name == name).ToArray();
     static PlayerController Player => UnityEngine.Object.FindObjectOfType<PlayerController>();
