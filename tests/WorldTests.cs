@@ -55,6 +55,7 @@ public class WorldTests : InProcessGame
         host.Run("frames 5");
         Assert.True((coin.position - Player.transform.position).magnitude < before / 2);
 
+        GameObject rock = Named("Rock")[0];
         Vector3 ice = Named("IceUnit")[0].transform.position, drop = Named("Drop")[0].transform.position, bird = Named("Bird")[0].transform.position;
         host.Run("enter IceUnit");
         host.Run("enter Drop");
@@ -67,6 +68,6 @@ public class WorldTests : InProcessGame
         Assert.Equal(3, Named("RockPart").Length);
         Assert.Empty(Named("RockImage"));
         host.Run("frames 240");
-        Assert.Empty(Named("Rock"));
+        Assert.True(rock == null); // destroyed
     }
 }

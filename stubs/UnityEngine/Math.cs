@@ -120,9 +120,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Abs(float f) => Math.Abs(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp01(float v) => Math.Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
@@ -141,7 +138,6 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
         public static Color cyan => new Color(0, 1, 1);
-        public static Color white => new Color(1, 1, 1);
     }
 
     public struct Rect

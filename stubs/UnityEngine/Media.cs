@@ -14,7 +14,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         [NonSerialized] bool playing;
         public bool isPlaying => playing;
 
@@ -37,7 +36,6 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
     }
 
     public class ParticleSystem : Component

@@ -102,11 +102,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-    }
+    public sealed class CreateAssetMenuAttribute : Attribute { }
 
     public class Transform : Component, IEnumerable
     {
@@ -145,7 +141,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
         public Vector3 up => rotation * Vector3.up;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 

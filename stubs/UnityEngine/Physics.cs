@@ -50,16 +50,13 @@ namespace UnityEngine
         public Collision2D(Collider2D other) { collider = other; }
         public Collider2D collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public Vector2 normal;
         public float distance;
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -105,7 +102,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
                 if (miss || near > far || near < 0 || near > best.distance) continue;
-                best = new RaycastHit2D { collider = box, distance = near, point = origin + d * near, normal = Turn(normal, angle) };
+                best = new RaycastHit2D { collider = box, distance = near, normal = Turn(normal, angle) };
             }
             return best;
         }

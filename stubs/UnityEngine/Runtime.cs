@@ -158,21 +158,17 @@ namespace UnityEngine
     // A real HTTP GET, finished in the constructor; http_proxy (or HTTP_PROXY) names the proxy to go through.
     public class WWW : IDisposable
     {
-        public string url { get; }
         public string error { get; }
-        public string text { get; } = "";
         public bool isDone => true;
 
         public WWW(string url)
         {
-            this.url = url;
             string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
             var handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy), Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy) };
             using var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
             try
             {
                 using var response = client.GetAsync(url).GetAwaiter().GetResult();
-                text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
