@@ -55,18 +55,19 @@ public class WorldTests : InProcessGame
         host.Run("frames 5");
         Assert.True((coin.position - Player.transform.position).magnitude < before / 2);
 
-        GameObject rock = Named("Rock")[0];
-        Vector3 ice = Named("IceUnit")[0].transform.position, drop = Named("Drop")[0].transform.position, bird = Named("Bird")[0].transform.position;
+        var rock = Named("Rock")[0].GetComponent<RockDestructor>();
+        Transform ice = Named("IceUnit")[0].transform, drop = Named("Drop")[0].transform, bird = Named("Bird")[0].transform;
+        float iceY = ice.position.y, dropY = drop.position.y, birdY = bird.position.y;
         host.Run("enter IceUnit");
         host.Run("enter Drop");
         host.Run("enter Bird");
         host.Run("touch Rock");
         host.Run("frames 30");
-        Assert.True(Named("IceUnit")[0].transform.position.y < ice.y - 1);
-        Assert.True(Named("Drop")[0].transform.position.y < drop.y - 1);
-        Assert.True(Named("Bird")[0].transform.position.y > bird.y + 1);
-        Assert.Equal(3, Named("RockPart").Length);
-        Assert.Empty(Named("RockImage"));
+        Assert.True(ice.position.y < iceY - 1);
+        Assert.True(drop.position.y < dropY - 1);
+        Assert.True(bird.position.y > birdY + 1);
+        Assert.All(rock.rockParts, part => Assert.True(part.gameObject.activeInHierarchy));
+        Assert.False(rock.rockMainImage.activeInHierarchy);
         host.Run("frames 240");
         Assert.True(rock == null); // destroyed
     }
