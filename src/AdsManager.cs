@@ -48,39 +48,12 @@ public class AdsManager : MonoBehaviour
         MobileAds.Initialize(appId);
 
         //initialize videos
+        RequestInterstitial();
         RequestInterstitialText();
         RequestInterstitialVideo();
         RequestInterstitialTextVideo_One_436();
         RequestInterstitialTextVideo_Two_382();
         rewardBasedVideo = RewardBasedVideoAd.Instance;
-
-        //add event listeners interstitial text
-        interstitialText.OnAdClosed += InterstitialTextAdClosed;
-        interstitialText.OnAdOpening += InterstitialAdTextOpened;
-        interstitialText.OnAdFailedToLoad += InterstitialTextAdFaiedToLoad;
-        interstitialText.OnAdLoaded += InterstitialTextAdLoaded;
-        interstitialText.OnAdLeavingApplication += InterstitialTextAdLeaveApplication;
-
-        //add event listeners interstitial video
-        interstitialVideo.OnAdClosed += InterstitialVideoAdClosed;
-        interstitialVideo.OnAdOpening += InterstitialAdVideoOpened;
-        interstitialVideo.OnAdFailedToLoad += InterstitialVideoAdFaiedToLoad;
-        interstitialVideo.OnAdLoaded += InterstitialVideoAdLoaded;
-        interstitialVideo.OnAdLeavingApplication += InterstitialVideoAdLeaveApplication;
-
-        //add event listeners interstitial for placement One_436
-        interstitialVideoText_One.OnAdClosed += InterstitialVideoText_1_436_AdClosed;
-        interstitialVideoText_One.OnAdOpening += InterstitialAdVideoText_1_436_Opened;
-        interstitialVideoText_One.OnAdFailedToLoad += InterstitialVideoText_1_436_AdFaiedToLoad;
-        interstitialVideoText_One.OnAdLoaded += InterstitialVideoText_1_436_AdLoaded;
-        interstitialVideoText_One.OnAdLeavingApplication += InterstitialVideoText_1_436_AdLeaveApplication;
-
-        //add event listeners interstitial for placement Two_382
-        interstitialVideoText_Two.OnAdClosed += InterstitialVideoText_2_382_AdClosed;
-        interstitialVideoText_Two.OnAdOpening += InterstitialAdVideoText_2_382_Opened;
-        interstitialVideoText_Two.OnAdFailedToLoad += InterstitialVideoText_2_382_AdFaiedToLoad;
-        interstitialVideoText_Two.OnAdLoaded += InterstitialVideoText_2_382_AdLoaded;
-        interstitialVideoText_Two.OnAdLeavingApplication += InterstitialVideoText_2_382_AdLeaveApplication;
 
         //add event listeners reward video
         rewardBasedVideo.OnAdRewarded += RewardBasedVideoRewarded;
@@ -361,6 +334,13 @@ public class AdsManager : MonoBehaviour
 
         this.interstitialText = new InterstitialAd(interstitialTextId);
 
+        //add event listeners interstitial text
+        interstitialText.OnAdClosed += InterstitialTextAdClosed;
+        interstitialText.OnAdOpening += InterstitialAdTextOpened;
+        interstitialText.OnAdFailedToLoad += InterstitialTextAdFaiedToLoad;
+        interstitialText.OnAdLoaded += InterstitialTextAdLoaded;
+        interstitialText.OnAdLeavingApplication += InterstitialTextAdLeaveApplication;
+
         AdRequest request = new AdRequest.Builder().Build();
 
         this.interstitialText.LoadAd(request);
@@ -372,6 +352,13 @@ public class AdsManager : MonoBehaviour
 
         this.interstitialVideo = new InterstitialAd(interstitialVideoId);
 
+        //add event listeners interstitial video
+        interstitialVideo.OnAdClosed += InterstitialVideoAdClosed;
+        interstitialVideo.OnAdOpening += InterstitialAdVideoOpened;
+        interstitialVideo.OnAdFailedToLoad += InterstitialVideoAdFaiedToLoad;
+        interstitialVideo.OnAdLoaded += InterstitialVideoAdLoaded;
+        interstitialVideo.OnAdLeavingApplication += InterstitialVideoAdLeaveApplication;
+
         AdRequest request = new AdRequest.Builder().Build();
 
         this.interstitialVideo.LoadAd(request);
@@ -381,6 +368,13 @@ public class AdsManager : MonoBehaviour
         string interstitialTextVideoId_One = "YOUR_INTERSTITIAL_TEXT_VIDEO_ONE_AD_UNIT_ID";
 
         this.interstitialVideoText_One = new InterstitialAd(interstitialTextVideoId_One);
+
+        //add event listeners interstitial for placement One_436
+        interstitialVideoText_One.OnAdClosed += InterstitialVideoText_1_436_AdClosed;
+        interstitialVideoText_One.OnAdOpening += InterstitialAdVideoText_1_436_Opened;
+        interstitialVideoText_One.OnAdFailedToLoad += InterstitialVideoText_1_436_AdFaiedToLoad;
+        interstitialVideoText_One.OnAdLoaded += InterstitialVideoText_1_436_AdLoaded;
+        interstitialVideoText_One.OnAdLeavingApplication += InterstitialVideoText_1_436_AdLeaveApplication;
 
         AdRequest request = new AdRequest.Builder().Build();
 
@@ -392,6 +386,13 @@ public class AdsManager : MonoBehaviour
         string interstitialTextVideoId_Two = "YOUR_INTERSTITIAL_TEXT_VIDEO_TWO_AD_UNIT_ID";
 
         this.interstitialVideoText_Two = new InterstitialAd(interstitialTextVideoId_Two);
+
+        //add event listeners interstitial for placement Two_382
+        interstitialVideoText_Two.OnAdClosed += InterstitialVideoText_2_382_AdClosed;
+        interstitialVideoText_Two.OnAdOpening += InterstitialAdVideoText_2_382_Opened;
+        interstitialVideoText_Two.OnAdFailedToLoad += InterstitialVideoText_2_382_AdFaiedToLoad;
+        interstitialVideoText_Two.OnAdLoaded += InterstitialVideoText_2_382_AdLoaded;
+        interstitialVideoText_Two.OnAdLeavingApplication += InterstitialVideoText_2_382_AdLeaveApplication;
 
         AdRequest request = new AdRequest.Builder().Build();
 

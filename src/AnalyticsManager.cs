@@ -1,6 +1,7 @@
 using UnityEngine;
 using Firebase.Analytics;
 using Firebase;
+using Firebase.Extensions;
 using UnityEngine.SceneManagement;
 using System.Collections;
 
@@ -105,7 +106,7 @@ public class AnalyticsManager : MonoBehaviour
 
     private static void Initialization()
     {
-        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
                 {
                     var dependencyStatus = task.Result;
                     if (dependencyStatus == Firebase.DependencyStatus.Available)

@@ -15,8 +15,8 @@ public class CameraController : MonoBehaviour
         // Finding the target to the target to follow
         if (m_Target == null){
             m_Target = GameObject.FindGameObjectWithTag("Player").transform;
-            targetDistance = m_Target.transform.position - transform.position;
         }
+        targetDistance = m_Target.transform.position - transform.position;
     }
 
     // Update is called once per frame

@@ -165,7 +165,7 @@ public class GameDataManager : MonoBehaviour
             GameData gameDataFromCloud = (GameData)binForm.Deserialize(memStream);
             if (gameDataFromCloud.currentDateTime < gameData.currentDateTime)
             {
-               SetBinaryDataForCloud();
+               StartCoroutine(SetBinaryDataForCloud());
             }
             else if (gameDataFromCloud.currentDateTime > gameData.currentDateTime)
             {

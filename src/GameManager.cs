@@ -330,11 +330,12 @@ public class GameManager : MonoBehaviour
     }
     void LoadAdsData()
     {
-        FileStream fileStream = File.Open(DataPath(), FileMode.Open);
-        BinaryFormatter bf = new BinaryFormatter();
+        using (FileStream fileStream = File.Open(DataPath(), FileMode.Open))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
 
-        adsData = (AdsData)bf.Deserialize(fileStream);
-        fileStream.Close();
+            adsData = (AdsData)bf.Deserialize(fileStream);
+        }
         if ((DateTime.UtcNow - adsData.dateTime).TotalHours >= 12)
         {
             if ((DateTime.UtcNow - adsData.firstDailyLaunch).TotalHours >= 24)

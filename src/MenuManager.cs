@@ -410,7 +410,7 @@ public class MenuManager : MonoBehaviour
 
     public void ShowTermsAndConditions()
     {
-        Application.OpenURL("www.publisher-site.example");
+        Application.OpenURL("https://www.publisher-site.example");
     }
     public void ShowPrivacyPolicies()
     {

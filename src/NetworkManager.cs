@@ -38,6 +38,7 @@ public class NetworkManager : MonoBehaviour
     {
         WWW www = new WWW("http://google.com");
         yield return www;
+        hasInternet = www.error == null;
         if (www.error != null)
         {
             action(false);
@@ -47,6 +48,7 @@ public class NetworkManager : MonoBehaviour
         {
             action(true);
         }
+        www.Dispose();
         yield return 0;
     }
 
@@ -68,7 +70,7 @@ public class NetworkManager : MonoBehaviour
     public void showToastOnUiThread(string toastString)
     {
         this.toastString = toastString;
-        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(showToast));
+        currentActivity?.Call("runOnUiThread", new AndroidJavaRunnable(showToast));
     }
 
     private void showToast()

@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour
             isGrounded = true;
         }
 
-        if (collision.gameObject.tag == "Ground" && currentPlayerState == PlayerStates.PLAYER_RUNNING)//deactivate the player idle and running animation
+        if (collision.gameObject.tag == "Ground" && currentPlayerState != PlayerStates.PLAYER_IDLE)//deactivate the player idle and running animation
         {
             AnimationSetBool(false, true, false);
         }

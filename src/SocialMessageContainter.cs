@@ -41,10 +41,11 @@ public class SocialMessageContainter : MonoBehaviour
     SocialMessageCollection ReadXmlFile()
     {
         XmlSerializer serializer = new XmlSerializer(typeof(SocialMessageCollection));
-        FileStream stream = new FileStream(Application.persistentDataPath + "/SocialMessages.xml", FileMode.Open);
-
-        SocialMessageCollection messages = serializer.Deserialize(stream) as SocialMessageCollection;
-        stream.Close();
+        SocialMessageCollection messages;
+        using (FileStream stream = new FileStream(Application.persistentDataPath + "/SocialMessages.xml", FileMode.Open))
+        {
+            messages = serializer.Deserialize(stream) as SocialMessageCollection;
+        }
 
         return messages;
     }
@@ -52,7 +53,7 @@ public class SocialMessageContainter : MonoBehaviour
     void UpdateXmlFile()
     {
         XmlSerializer serializer = new XmlSerializer(typeof(SocialMessageCollection));
-        FileStream stream = new FileStream(Application.persistentDataPath + "/SocialMessages.xml", FileMode.Open);
+        FileStream stream = new FileStream(Application.persistentDataPath + "/SocialMessages.xml", FileMode.Truncate);
 
         serializer.Serialize(stream, collection);
         stream.Close();

@@ -1,20 +1,28 @@
-// Stand-in for the Firebase SDK (Firebase, Firebase.Analytics): the dependency check comes back
-// available at once, and each analytics event prints "analytics: EVENT [PARAMETER=VALUE]".
+// Stand-in for the Firebase SDK (Firebase, Firebase.Extensions, Firebase.Analytics): the dependency check
+// comes back available at once, and each analytics event prints "analytics: EVENT [PARAMETER=VALUE]".
 using System;
+using System.Threading.Tasks;
 
 namespace Firebase
 {
     public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailablePermission, UnavailableUpdating, UnavailableUpdaterequired, UnavailableOther }
 
-    public class DependencyTask
-    {
-        public DependencyStatus Result { get; } = DependencyStatus.Available;
-        public void ContinueWith(Action<DependencyTask> continuation) => continuation(this);
-    }
-
     public static class FirebaseApp
     {
-        public static DependencyTask CheckAndFixDependenciesAsync() => new DependencyTask();
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync() => Task.FromResult(DependencyStatus.Available);
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        // the task is done at once, so the continuation runs at once, on the caller's (the engine's) thread
+        public static void ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            task.Wait();
+            continuation(task);
+        }
     }
 }
 

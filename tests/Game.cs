@@ -10,7 +10,7 @@ using System.Threading;
 public sealed class Game : IDisposable
 {
     // a server on this machine that answers every request: the proxy for "online"
-    static readonly int onlinePort = Serve();
+    public static readonly int OnlinePort = Serve();
     public static readonly int ClosedPort = FreePort();
 
     public string DataPath { get; } = Directory.CreateTempSubdirectory("ski-data-").FullName;
@@ -55,7 +55,7 @@ public sealed class Game : IDisposable
             WorkingDirectory = DataPath,
         };
         start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
-        start.Environment["http_proxy"] = "http://127.0.0.1:" + (Online ? onlinePort : ClosedPort);
+        start.Environment["http_proxy"] = "http://127.0.0.1:" + (Online ? OnlinePort : ClosedPort);
         start.Environment["PLAY_GAMES_PLAYER_ID"] = PlayerId;
         start.Environment["PLAY_GAMES_PLAYER_EMAIL"] = PlayerId == null ? null : PlayerId + "@mail.example";
         using var process = Process.Start(start);

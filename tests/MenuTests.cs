@@ -32,7 +32,7 @@ public class MenuTests
     {
         using var game = new Game();
         string output = game.Play("click Settings", "click HelpAndSupport", "show", "click HelpClose", "click Credits", "show", "click CreditsClose", "show",
-            "click Settings", "click Store", "click StoreExit", "show");
+            "click Settings", "click Store", "click StoreExit", "show", "click Settings", "click Store", "click StoreExit");
         string[] shows = Game.Shows(output);
         Assert.NotNull(Game.Last(shows[0], "text HelpText: "));
         Assert.NotNull(Game.Last(shows[1], "text CreditsText: "));
@@ -40,7 +40,8 @@ public class MenuTests
         Assert.Contains("analytics: Help_And_Support_Screen", output);
         Assert.Contains("analytics: Credit_Screen", output);
         Assert.True(Has(shows[3], "Play") && !Has(shows[3], "Pack1"));
-        Assert.Contains("ad: YOUR_INTERSTITIAL_VIDEO_AD_UNIT_ID", output);
+        Assert.Equal(2, Game.Lines(output, "ad: YOUR_INTERSTITIAL_VIDEO_AD_UNIT_ID").Length);
+        Assert.Equal(2, Game.Lines(output, "analytics: Placement_2_Opened").Length); // the ad loaded again is listened to as well
     }
 
     [Fact]
@@ -48,7 +49,7 @@ public class MenuTests
     {
         using var game = new Game();
         string output = game.Play("click Settings", "click Terms", "click Privacy", "frames 2", "click Settings", "click MoreApps", "click AppRate", "show");
-        Assert.Equal(new[] { "www.publisher-site.example", "https://privacy-pages.example/",
+        Assert.Equal(new[] { "https://www.publisher-site.example", "https://privacy-pages.example/",
             "https://play.google.com/store/apps/developer?id=Example+Studio", "https://play.google.com/store/apps/details?id=com.example.skiracer" },
             Game.Lines(output, "open: "));
         Assert.False(Has(output, "AppRate"));

@@ -75,6 +75,24 @@ public class PublicCallsTests : IDisposable
     }
 
     [Fact]
+    public void InternetCheckIsKept()
+    {
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Game.OnlinePort);
+        var network = manager.gameObject.AddComponent<NetworkManager>();
+        for (var check = network.CheckInternetConnection(online => Assert.True(online)); check.MoveNext();) { }
+        Assert.True(network.HasInternetConnection());
+    }
+
+    [Fact]
+    public void PlainInterstitialShowsWithoutARequestOfItsOwn()
+    {
+        var ads = new GameObject("AdsManager").AddComponent<AdsManager>();
+        ads.ShowInterstitial();
+        UnityEngine.Object.Destroy(ads.gameObject);
+        Engine.Frame();
+    }
+
+    [Fact]
     public void MultiKeyDictionaryMakesInnerDictionariesOnDemand()
     {
         var dictionary = new MultiKeyDictionary<string, int, string>();

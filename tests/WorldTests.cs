@@ -17,9 +17,14 @@ public class WorldTests : InProcessGame
         Transform camera = Camera.main.transform;
         float x = Player.transform.position.x, distance = camera.position.x - x;
         int score = ScoreManager.instance.totalScore;
+        var follower = new GameObject("Follower").AddComponent<CameraController>(); // its target set as in the inspector
+        var offset = new Vector3(-1, 1, -10);
+        follower.transform.position = Player.transform.position + offset;
+        follower.m_Target = Player.transform;
         host.Run("frames 60");
         Assert.InRange(Player.transform.position.x - x, 9.9f, 10.1f);
         Assert.Equal(distance, camera.position.x - Player.transform.position.x, 3);
+        Assert.InRange((Player.transform.position + offset - follower.transform.position).magnitude, 0, 0.001f);
         Assert.InRange(ScoreManager.instance.totalScore - score, 2, 3);
         Assert.InRange(Player.skateBoard.transform.rotation.eulerAngles.z, 354f, 356f); // the start's slope: -5°
 

@@ -151,7 +151,10 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier => Convert.ToHexString(
+        // as in the engine, on its own thread only
+        public static string deviceUniqueIdentifier => System.Threading.Thread.CurrentThread != Engine.thread
+            ? throw new InvalidOperationException("get_deviceUniqueIdentifier can only be called from the main thread.")
+            : Convert.ToHexString(
             System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
     }
 
