@@ -118,7 +118,7 @@ public class AudioManager : MonoBehaviour
 
     static string DataPath()
     {
-        return Application.persistentDataPath + "/" + "ski-racer-audio-data";
+        return Application.persistentDataPath + "/ski-racer-audio-data";
     }
 
     public void SaveLocalMethod()

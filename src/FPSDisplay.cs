@@ -18,7 +18,6 @@ public class FPSDisplay : MonoBehaviour
         style.alignment = TextAnchor.UpperLeft;
         style.fontSize = h * 2 / 25;
         style.normal.textColor = Color.cyan;
-        float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
         string text = string.Format("{0:0.} fps", fps);
         GUI.Label(rect, text, style);

@@ -179,7 +179,7 @@ public class GameDataManager : MonoBehaviour
     public void TestIncrement()
     {
         gameData.totalCoins = gameData.totalCoins + 10;
-        gameData.highestScore = (gameData.highestScore + 50);
+        gameData.highestScore = gameData.highestScore + 50;
     }
     public void TestCloudSave()
     {

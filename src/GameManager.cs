@@ -344,8 +344,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                DateTime td = adsData.firstDailyLaunch;
-                adsData = new AdsData(DateTime.UtcNow, td);
+                adsData = new AdsData(DateTime.UtcNow, adsData.firstDailyLaunch);
             }
 
             SaveAdsData();
@@ -389,14 +388,14 @@ public class GameManager : MonoBehaviour
         {
             adsData.adsRemained = 3;
         }
-        var gg = gameOverElementsWithAds[0].transform.GetChild(0).GetComponent<Text>();
+        var continueText = gameOverElementsWithAds[0].transform.GetChild(0).GetComponent<Text>();
         if (adsData.adsRemained <= 1)
         {
-            gg.text = "Continue For Free ";
+            continueText.text = "Continue For Free ";
         }
         else
         {
-            gg.text = "Continue For Free " + adsData.watchedAds + "/" + adsData.adsRemained;
+            continueText.text = "Continue For Free " + adsData.watchedAds + "/" + adsData.adsRemained;
         }
         SaveAdsData();
     }
@@ -438,14 +437,14 @@ public class GameManager : MonoBehaviour
 
 
         }
-        var gg = gameOverElementsWithAds[0].transform.GetChild(0).GetComponent<Text>();
+        var continueText = gameOverElementsWithAds[0].transform.GetChild(0).GetComponent<Text>();
         if (adsData.adsRemained <= 1)
         {
-            gg.text = "Continue For Free ";
+            continueText.text = "Continue For Free ";
         }
         else
         {
-            gg.text = "Continue For Free " + adsData.watchedAds + "/" + adsData.adsRemained;
+            continueText.text = "Continue For Free " + adsData.watchedAds + "/" + adsData.adsRemained;
         }
         isGamePaused = false;
         SaveAdsData();
