@@ -48,7 +48,7 @@ public class AnalyticsManager : MonoBehaviour
 
 
     #region fucntions to log event
-    public static void LogEvent(string parameterOne)
+    public static void LogEvent(string eventName)
     {
         if (isInitialized)
         {
@@ -57,7 +57,7 @@ public class AnalyticsManager : MonoBehaviour
             // Log an event with no parameters.
             // Note: Unlike Google Analytics, Firebase Analytics does not require you to
             // create an event first in the App+Web Analytics Events UI.
-            FirebaseAnalytics.LogEvent(parameterOne);
+            FirebaseAnalytics.LogEvent(eventName);
         }
         else
         {
@@ -65,7 +65,7 @@ public class AnalyticsManager : MonoBehaviour
             Initialization();
         }
     }
-    public static void LogEvent(string parameterOne, string parameterTwo, double value)
+    public static void LogEvent(string eventName, string parameterName, double value)
     {
         if (isInitialized)
         {
@@ -74,8 +74,8 @@ public class AnalyticsManager : MonoBehaviour
             // Note: Unlike Google Analytics, Firebase Analytics does not require you to
             // create an event first in the App+Web Analytics Events UI.
             FirebaseAnalytics.LogEvent(
-                parameterOne,
-                parameterTwo,
+                eventName,
+                parameterName,
                 value);
         }
         else
@@ -84,7 +84,7 @@ public class AnalyticsManager : MonoBehaviour
             Initialization();
         }
     }
-    public static void LogEvent(string parameterOne, string parameterTwo, int value)
+    public static void LogEvent(string eventName, string parameterName, int value)
     {
         if (isInitialized)
         {
@@ -93,8 +93,8 @@ public class AnalyticsManager : MonoBehaviour
             // Note: Unlike Google Analytics, Firebase Analytics does not require you to
             // create an event first in the App+Web Analytics Events UI.
             FirebaseAnalytics.LogEvent(
-                parameterOne,
-                parameterTwo,
+                eventName,
+                parameterName,
                 value);
         }
         else
