@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
-// Jobs 5 to 12, played from the example.
+// Jumps, pick-ups, hazards, game over, continuing, pausing and going back to the menu, played from the example.
 public class GameplayTests
 {
     static readonly string[] run = { "click Play", "frames 31", "click CloseTutorial", "touch Ground" };

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
-// Jobs 13 to 19, played from the example.
+// The menu's panels, toggles, character choice, store, Play Games, no internet and the FPS display, played from the example.
 public class MenuTests
 {
     static GameData Saved(Game game)

@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// Job 20: the public calls, in this process (the engine's state is shared, so not in parallel).
+// The public calls, in this process (the engine's state is shared, so not in parallel).
 [Collection("in-process")]
 public class PublicCallsTests : IDisposable
 {

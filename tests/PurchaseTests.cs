@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Job 16's paid answers: the store stand-in only answers unpaid, so the test hands ProcessPurchase the
+// Paid coin packs: the store stand-in only answers unpaid, so the test hands ProcessPurchase the
 // store's answer itself, in the example's scene in this process.
 [Collection("in-process")]
 public class PurchaseTests : InProcessGame

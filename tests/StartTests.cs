@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
-// Jobs 1 to 3, played from the example.
+// Start, play and the tutorial, played from the example.
 public class StartTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 6 and 7 where the world itself must be looked at: the example's host and scene, in this process.
+// The run, pick-ups and hazards where the world itself must be looked at: the example's host and scene, in this process.
 [Collection("in-process")]
 public class WorldTests : InProcessGame
 {
